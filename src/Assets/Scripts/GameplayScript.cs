@@ -261,6 +261,10 @@ public class GameplayScript : MonoBehaviour {
     {
         GameFailDialog.SetActive(true);
     }
+    void ShowChartboostAd()
+    {
+        FindObjectOfType<AdsCalling>().ShowInterstialAd();
+    }
 
 
 

@@ -10,6 +10,8 @@ public class LevelManagerScript : MonoBehaviour {
 	void Start () {
         LevelParent = GameObject.Find("Levels");
         int CurrentLevel = PlayerPrefs.GetInt("CurrentLevel", 1);
+        LevelParent.transform.GetChild(CurrentLevel - 1).gameObject.SetActive(true);
+        LevelText.text = "" + CurrentLevel;
 
     }
 	
