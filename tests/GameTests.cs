@@ -184,6 +184,13 @@ public class GameTests
 		for (int i = 0; i < 10; i++) Assert.Equal(i >= 3, locks[i].activeSelf);
 		Assert.True(Active("LevelImage3"));
 		Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
+		PlayerPrefs.SetInt("totalLevels", 10);
+		PlayerPrefs.SetInt("CurrentLevel", 10);
+		Play("Level1", "GameplayScript.ShowGameComplete");
+		Play("LevelSelection");
+		Assert.DoesNotContain(Find<LevelSelectionScript>().locks, l => l.activeSelf);
+		Assert.True(Active("LevelImage10"));
+		Assert.Equal(10, PlayerPrefs.GetInt("CurrentLevel"));
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ public class LevelSelectionScript : MonoBehaviour {
     void Start () {
 
         Time.timeScale = 1;
-        int level = PlayerPrefs.GetInt("totalLevels", 1);
+        int level = System.Math.Min(PlayerPrefs.GetInt("totalLevels", 1), levelimages.Length);
 		levelimages[level-1].SetActive(true);
         selectedLevel = level-1;
         PlayerPrefs.SetInt("CurrentLevel", selectedLevel+1);
