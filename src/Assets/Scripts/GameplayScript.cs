@@ -270,15 +270,15 @@ public class GameplayScript : MonoBehaviour {
 
 	string ToMinuteSeconds(float time)
 	{
-		int seconds = (int)time / 60;
-		int minutes = (int)time % 60;
+		int minutes = (int)time / 60;
+		int seconds = (int)time % 60;
 
-		if (minutes < 10)
+		if (seconds < 10)
 		{
-			return seconds + " : "+ "0" + minutes;
+			return minutes + " : "+ "0" + seconds;
 		}
 		else
-			return seconds + " : " + minutes;
+			return minutes + " : " + seconds;
 	}
 
 
