@@ -26,14 +26,14 @@ public class GameplayScript : MonoBehaviour {
 	{
 
 
-		int p = PlayerPrefs.GetInt("SelectedBus");
-		vehicles[p - 1].SetActive(true);
-		FindObjectOfType<VehicleCameraController>().target = vehicles[p - 1].gameObject.transform;
-		FindObjectOfType<VehicleCameraController>().targetFixedPosition = vehicles[p - 1].gameObject.transform.GetChild(0).transform;
+		int selectedBus = PlayerPrefs.GetInt("SelectedBus");
+		vehicles[selectedBus - 1].SetActive(true);
+		FindObjectOfType<VehicleCameraController>().target = vehicles[selectedBus - 1].gameObject.transform;
+		FindObjectOfType<VehicleCameraController>().targetFixedPosition = vehicles[selectedBus - 1].gameObject.transform.GetChild(0).transform;
 
 
-		int i = PlayerPrefs.GetInt("Controls", 1);
-		if (i == 2)
+		int controls = PlayerPrefs.GetInt("Controls", 1);
+		if (controls == 2)
 		{
 ///commn button enable disable
 			GameButtons[0].SetActive(true);
@@ -41,7 +41,7 @@ public class GameplayScript : MonoBehaviour {
             GameButtons[7].SetActive(false);
 
         }
-        if (i == 1)
+        if (controls == 1)
         {
         
 
@@ -52,7 +52,7 @@ public class GameplayScript : MonoBehaviour {
 
         }
 
-        if (i == 3)
+        if (controls == 3)
 		{
 
 
@@ -284,9 +284,9 @@ public class GameplayScript : MonoBehaviour {
 
     public void pausebuttonclicked()
     {
-        int i = PlayerPrefs.GetInt("AdCallNo", 0);
+        int adCallNo = PlayerPrefs.GetInt("AdCallNo", 0);
 
-        if (i % 2 == 0)
+        if (adCallNo % 2 == 0)
         {
             print("Call to unity ad");
             if (Advertisement.IsReady())
@@ -304,8 +304,8 @@ public class GameplayScript : MonoBehaviour {
             print("Call to chartboost ad");
             Invoke("ShowChartboostAd", 1);
         }
-        i++;
-        PlayerPrefs.SetInt("AdCallNo", i);
+        adCallNo++;
+        PlayerPrefs.SetInt("AdCallNo", adCallNo);
 
         pausedialouge.SetActive(true);
     }

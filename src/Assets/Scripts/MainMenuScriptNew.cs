@@ -26,14 +26,14 @@ public class MainMenuScriptNew : MonoBehaviour {
 		MainMenuButtons.SetActive (true);
 
 
-		int i = PlayerPrefs.GetInt("ShowRateDialog",1);
-		int j = PlayerPrefs.GetInt("AlreadyRated");
-		if (j==0 && i % 3 == 0)
+		int mainMenuStarts = PlayerPrefs.GetInt("ShowRateDialog",1);
+		int alreadyRated = PlayerPrefs.GetInt("AlreadyRated");
+		if (alreadyRated==0 && mainMenuStarts % 3 == 0)
 		{
 			ShowRateDialog();
 		}
-		i++;
-		PlayerPrefs.SetInt("ShowRateDialog", i);
+		mainMenuStarts++;
+		PlayerPrefs.SetInt("ShowRateDialog", mainMenuStarts);
 
         isplay = false;
 	}

@@ -25,14 +25,14 @@ public class ObjectiveDialogScript : MonoBehaviour {
 		Time.timeScale = 1;
 		GameObject.Find("buttonclick").GetComponent<AudioSource>().Play();
 		FindObjectOfType<GameplayScript>().ShowGameButtons();
-		int i = PlayerPrefs.GetInt("SelectedMode");
-		if (i == 1)
+		int selectedMode = PlayerPrefs.GetInt("SelectedMode");
+		if (selectedMode == 1)
 		{
 			print("heelooooo");
-			StuntFailScript[] s = FindObjectsOfType<StuntFailScript>();
-			foreach (StuntFailScript x in s)
+			StuntFailScript[] stuntFailScripts = FindObjectsOfType<StuntFailScript>();
+			foreach (StuntFailScript stuntFailScript in stuntFailScripts)
 			{
-				Destroy(x);
+				Destroy(stuntFailScript);
 			}
 		}
 		GameplayScript.isGameStarted = true;

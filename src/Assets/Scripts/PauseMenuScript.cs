@@ -18,9 +18,9 @@ public class PauseMenuScript : MonoBehaviour {
     void Start () {
 		isGamePaused = false;
 
-		int i = PlayerPrefs.GetInt("Controls", 2);
+		int controls = PlayerPrefs.GetInt("Controls", 2);
 
-		if (i == 1)
+		if (controls == 1)
 		{
 			steeringTick.SetActive(true);
 			buttonsTick.SetActive(false);
@@ -28,14 +28,14 @@ public class PauseMenuScript : MonoBehaviour {
         }
 
 
-		if (i == 2)
+		if (controls == 2)
         {
 			steeringTick.SetActive(false);
 			buttonsTick.SetActive(true);
             TiltTick.SetActive(false);
         }
 
-        if (i == 3)
+        if (controls == 3)
         {
             steeringTick.SetActive(false);
             buttonsTick.SetActive(false);
