@@ -47,7 +47,6 @@ namespace UnityEngine
 			all.Add(this);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value) => active = value;

@@ -28,8 +28,8 @@ public class GameplayScript : MonoBehaviour {
 
 		int selectedBus = PlayerPrefs.GetInt("SelectedBus");
 		vehicles[selectedBus - 1].SetActive(true);
-		FindObjectOfType<VehicleCameraController>().target = vehicles[selectedBus - 1].gameObject.transform;
-		FindObjectOfType<VehicleCameraController>().targetFixedPosition = vehicles[selectedBus - 1].gameObject.transform.GetChild(0).transform;
+		FindObjectOfType<VehicleCameraController>().target = vehicles[selectedBus - 1].transform;
+		FindObjectOfType<VehicleCameraController>().targetFixedPosition = vehicles[selectedBus - 1].transform.GetChild(0);
 
 
 		int controls = PlayerPrefs.GetInt("Controls", 1);
@@ -89,7 +89,7 @@ public class GameplayScript : MonoBehaviour {
 			isBoost = true;
 			Boostimage.gameObject.GetComponent<Button>().enabled = false;
 			timeslot = 2;
-			watchvideocount.text ="" + 0;
+			watchvideocount.text = "0";
 		
 
 		}

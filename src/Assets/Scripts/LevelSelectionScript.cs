@@ -8,7 +8,6 @@ public class LevelSelectionScript : MonoBehaviour {
 	public GameObject[] levelimages;
 	public GameObject playbutton;
 	private int selectedLevel;
-    private int currentlevel;
 
     // Use this for initialization
     void Start () {
@@ -53,7 +52,6 @@ public class LevelSelectionScript : MonoBehaviour {
             playbutton.SetActive(true);
         }
         PlayerPrefs.SetInt("CurrentLevel", (level+1));
-        currentlevel = PlayerPrefs.GetInt("CurrentLevel");
 
     }
 

@@ -12,7 +12,6 @@ public class LevelSelectionScriptScroll : MonoBehaviour {
     {
 
         Time.timeScale = 1;
-        int level = PlayerPrefs.GetInt("totalLevels", 1);
       
 
 

@@ -29,8 +29,7 @@ public class ObjectiveDialogScript : MonoBehaviour {
 		if (selectedMode == 1)
 		{
 			print("heelooooo");
-			StuntFailScript[] stuntFailScripts = FindObjectsOfType<StuntFailScript>();
-			foreach (StuntFailScript stuntFailScript in stuntFailScripts)
+			foreach (StuntFailScript stuntFailScript in FindObjectsOfType<StuntFailScript>())
 			{
 				Destroy(stuntFailScript);
 			}

@@ -12,7 +12,6 @@ public class PauseMenuScript : MonoBehaviour {
     public GameObject steeringoptionimage;
     public GameObject Tiltoptionimage;
     public GameObject Steering;
-    bool isplayeractive;
 
     // Use this for initialization
     void Start () {
